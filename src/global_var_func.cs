@@ -29,6 +29,12 @@ namespace Cloud_Drive_Migrator
         public static Uri dropbox_js_redirect_uri = new Uri(dropbox_loopback_host + "token");
         public static string onedrive_loopback_host = "http://localhost:52473/";
         public static Uri onedrive_redirect_uri = new Uri(onedrive_loopback_host + "auth");
+        /// <summary>
+        /// Base addresses of the Graph API and of the Microsoft sign-in service, read once at start;
+        /// the ONEDRIVE_GRAPH_HOST and ONEDRIVE_LOGIN_HOST environment variables replace them.
+        /// </summary>
+        public static string onedrive_graph_host = Environment.GetEnvironmentVariable("ONEDRIVE_GRAPH_HOST") ?? "https://graph.microsoft.com/";
+        public static string onedrive_login_host = Environment.GetEnvironmentVariable("ONEDRIVE_LOGIN_HOST") ?? "https://login.microsoftonline.com/";
         public static string onedrive_client_id = "YOUR_ONEDRIVE_CLIENT_ID";
         public static string onedrive_client_secret = "YOUR_ONEDRIVE_CLIENT_SECRET";
         public static string credential_files_path;

@@ -82,7 +82,7 @@ namespace Cloud_Drive_Migrator
             string scopes = "offline_access Files.ReadWrite.All User.ReadWrite.All Directory.ReadWrite.All";
 
             // Creates the OAuth 2.0 authorization request.
-            var authReqURL = $"https://login.microsoftonline.com/common/oauth2/v2.0/authorize?client_id={clientId}&scope={scopes}&response_type=code&redirect_uri={redirectUri}";
+            var authReqURL = $"{global_var_func.onedrive_login_host}common/oauth2/v2.0/authorize?client_id={clientId}&scope={scopes}&response_type=code&redirect_uri={redirectUri}";
 
             // Opens request in the browser.
             System.Diagnostics.Process.Start(authReqURL);
@@ -119,7 +119,7 @@ namespace Cloud_Drive_Migrator
             string payload = String.Format("client_id={0}&redirect_uri={1}&client_secret={2}&code={3}&grant_type=authorization_code", client_id, redirect_uri, client_secret, code);
             var payload_bytes = Encoding.UTF8.GetBytes(payload);
 
-            var request = (HttpWebRequest)WebRequest.Create("https://login.microsoftonline.com/common/oauth2/v2.0/token");
+            var request = (HttpWebRequest)WebRequest.Create(global_var_func.onedrive_login_host + "common/oauth2/v2.0/token");
             request.Method = "POST";
             request.KeepAlive = true;
             request.ContentType = "application/x-www-form-urlencoded";
@@ -167,7 +167,7 @@ namespace Cloud_Drive_Migrator
             string payload = String.Format("client_id={0}&redirect_uri={1}&client_secret={2}&refresh_token={3}&grant_type=refresh_token", client_id, redirect_uri, client_secret, refresh_token);
             var payload_bytes = Encoding.UTF8.GetBytes(payload);
 
-            var request = (HttpWebRequest)WebRequest.Create("https://login.microsoftonline.com/common/oauth2/v2.0/token");
+            var request = (HttpWebRequest)WebRequest.Create(global_var_func.onedrive_login_host + "common/oauth2/v2.0/token");
             request.Method = "POST";
             request.KeepAlive = true;
             request.ContentType = "application/x-www-form-urlencoded";
@@ -242,7 +242,7 @@ namespace Cloud_Drive_Migrator
         /// </summary>
         public static List<string> get_admin_users(string access_token)
         {
-            var request = (HttpWebRequest)WebRequest.Create("https://graph.microsoft.com/v1.0/users");
+            var request = (HttpWebRequest)WebRequest.Create(global_var_func.onedrive_graph_host + "v1.0/users");
             request.Method = "GET";
             request.KeepAlive = true;
             request.Headers.Add("Authorization", String.Format("Bearer {0}", access_token));
@@ -357,7 +357,7 @@ namespace Cloud_Drive_Migrator
                 refresh_source_token_before_expiry(src_drive_id);
             }
 
-            var request = (HttpWebRequest)WebRequest.Create(String.Format("https://graph.microsoft.com/v1.0/{0}drive/{1}children", drive_user, items_path));
+            var request = (HttpWebRequest)WebRequest.Create(String.Format("{2}v1.0/{0}drive/{1}children", drive_user, items_path, global_var_func.onedrive_graph_host));
             request.Method = "GET";
             request.KeepAlive = true;
             request.Headers.Add("Authorization", String.Format("Bearer {0}", global_var_func.cur_src_access_token));
@@ -432,7 +432,7 @@ namespace Cloud_Drive_Migrator
                 refresh_source_token_before_expiry(src_drive_id);
             }
 
-            var request = (HttpWebRequest)WebRequest.Create(String.Format("https://graph.microsoft.com/v1.0/{0}drive/items/{1}", drive_user, item_id));
+            var request = (HttpWebRequest)WebRequest.Create(String.Format("{2}v1.0/{0}drive/items/{1}", drive_user, item_id, global_var_func.onedrive_graph_host));
             request.Method = "GET";
             request.KeepAlive = true;
             request.Headers.Add("Authorization", String.Format("Bearer {0}", global_var_func.cur_src_access_token));
@@ -486,11 +486,11 @@ namespace Cloud_Drive_Migrator
             string request_url;
             if (String.IsNullOrEmpty(parent_item_id))
             {
-                request_url = "https://graph.microsoft.com/v1.0/" + drive_user + "/drive/root/children";
+                request_url = global_var_func.onedrive_graph_host + "v1.0/" + drive_user + "drive/root/children";
             }
             else
             {
-                request_url = String.Format("https://graph.microsoft.com/v1.0/{0}drive/items/{1}/children", drive_user, parent_item_id);
+                request_url = String.Format("{2}v1.0/{0}drive/items/{1}/children", drive_user, parent_item_id, global_var_func.onedrive_graph_host);
             }
 
             var request = (HttpWebRequest)WebRequest.Create(request_url);
@@ -541,7 +541,7 @@ namespace Cloud_Drive_Migrator
                 refresh_destination_token_before_expiry(dest_drive_id);
             }
 
-            var request = (HttpWebRequest)WebRequest.Create(String.Format("https://graph.microsoft.com/v1.0/{0}drive/{1}createUploadSession", drive_user, to_file_path));
+            var request = (HttpWebRequest)WebRequest.Create(String.Format("{2}v1.0/{0}drive/{1}createUploadSession", drive_user, to_file_path, global_var_func.onedrive_graph_host));
             request.Method = "POST";
             request.KeepAlive = true;
             request.Headers.Add("Authorization", String.Format("Bearer {0}", global_var_func.cur_dest_access_token));
