@@ -97,7 +97,7 @@ namespace Google.Apis.Drive.v2
 
         public ExportRequest Export(string fileId, string mimeType)
         {
-            return new ExportRequest(service.FullPath(fileId));
+            return new ExportRequest(service.FullPath(fileId), service);
         }
 
         public InsertRequest Insert(Data.File body)
@@ -133,20 +133,10 @@ namespace Google.Apis.Drive.v2
             }
         }
 
-        public class ExportRequest
+        /// <summary>A Google document is exported as the file holds it.</summary>
+        public class ExportRequest : GetRequest
         {
-            private readonly string full_path;
-
-            internal ExportRequest(string full_path)
-            {
-                this.full_path = full_path;
-            }
-
-            public void Download(Stream stream)
-            {
-                using (var source = System.IO.File.OpenRead(full_path))
-                    source.CopyTo(stream);
-            }
+            internal ExportRequest(string full_path, DriveService service) : base(full_path, service) { }
         }
 
         public class InsertRequest
