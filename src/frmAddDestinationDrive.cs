@@ -97,7 +97,7 @@ namespace Cloud_Drive_Migrator
             }
             catch (Exception err)
             {
-                if (err is System.Net.WebException || err is System.Net.Sockets.SocketException || err.InnerException is System.Net.WebException || err.InnerException is System.Net.Sockets.SocketException)
+                if (frmMain.is_network_error(err))
                 {
                     MessageBox.Show("Please check internet connection and try login again", caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }

@@ -52,7 +52,7 @@ namespace Cloud_Drive_Migrator
             get { return global_var_func.company_name + " " + global_var_func.product_name; }
         }
 
-        private static bool is_network_error(Exception err)
+        internal static bool is_network_error(Exception err)
         {
             return err is System.Net.WebException || err is System.Net.Sockets.SocketException
                 || err.InnerException is System.Net.WebException || err.InnerException is System.Net.Sockets.SocketException;
