@@ -1,7 +1,8 @@
 // Stand-in for Microsoft Graph and its sign-in token endpoint: a small HTTP server on 127.0.0.1
 // serving the routes onedrive.cs calls, on the stand-in's OneDrive accounts (onedrive/<mail>/).
 // Refresh tokens are the ones the sign-in stand-in issued; each grant replaces the refresh token
-// it was given, and an unknown one is refused with 400.
+// it was given, and an unknown one is refused with 400. Access tokens are kept in the same on-disk
+// register, so they outlive a restart of the server as a real service's do.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -18,7 +19,6 @@ namespace Stubs
     public class GraphServer
     {
         private readonly HttpListener listener = new HttpListener();
-        private readonly ConcurrentDictionary<string, string> access_token_accounts = new ConcurrentDictionary<string, string>();
         private readonly ConcurrentDictionary<string, Tuple<string, string>> upload_sessions = new ConcurrentDictionary<string, Tuple<string, string>>();
 
         public GraphServer(int port)
@@ -83,7 +83,9 @@ namespace Stubs
             }
             catch (Exception e)
             {
-                Reply(context, e is FileNotFoundException || e is DirectoryNotFoundException ? 404 : 400, new { error = new { code = "invalidRequest", message = e.Message } });
+                // A client that has gone away leaves nothing to answer: drop its connection only.
+                try { Reply(context, e is FileNotFoundException || e is DirectoryNotFoundException ? 404 : 400, new { error = new { code = "invalidRequest", message = e.Message } }); }
+                catch (Exception) { context.Response.Abort(); }
             }
         }
 
@@ -98,9 +100,7 @@ namespace Stubs
                 return;
             }
             StandIn.Revoke(grant);
-            string access_token = Guid.NewGuid().ToString("N");
-            access_token_accounts[access_token] = account;
-            Reply(context, 200, new { token_type = "Bearer", expires_in = 3600, access_token = access_token, refresh_token = StandIn.IssueToken("onedrive", account) });
+            Reply(context, 200, new { token_type = "Bearer", expires_in = 3600, access_token = StandIn.IssueToken("onedrive-access", account), refresh_token = StandIn.IssueToken("onedrive", account) });
         }
 
         private static object Item(string account_folder, string full_path, string base_url, string account)
@@ -132,8 +132,8 @@ namespace Stubs
         private void Graph(HttpListenerContext context, string path)
         {
             string header = context.Request.Headers["Authorization"] ?? "";
-            string caller;
-            if (!header.StartsWith("Bearer ") || !access_token_accounts.TryGetValue(header.Substring(7), out caller))
+            string caller = header.StartsWith("Bearer ") ? StandIn.AccountOf("onedrive-access", header.Substring(7)) : null;
+            if (caller == null)
             {
                 Reply(context, 401, new { error = new { code = "InvalidAuthenticationToken" } });
                 return;
