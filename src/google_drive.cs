@@ -74,20 +74,24 @@ namespace Cloud_Drive_Migrator
             // "my_customer" refers to the account of the signed-in administrator.
             request.Customer = "my_customer";
             request.OrderBy = UsersResource.ListRequest.OrderByEnum.Email;
-            // Only the first page of results is read; NextPageToken is not followed, so this list
-            // can be partial.
-            IList<User> users = request.Execute().UsersValue;
-
             List<string> list_user_email = new List<string>();
-            // UsersValue is null when the domain returns no users, so an empty list comes back in
-            // that case.
-            if (users != null && users.Count > 0)
+            // Pages through the users until NextPageToken is empty.
+            do
             {
-                foreach (var user in users)
+                var users_page = request.Execute();
+                IList<User> users = users_page.UsersValue;
+
+                // UsersValue is null when the domain returns no users, so an empty list comes back
+                // in that case.
+                if (users != null && users.Count > 0)
                 {
-                    list_user_email.Add(user.PrimaryEmail);
+                    foreach (var user in users)
+                    {
+                        list_user_email.Add(user.PrimaryEmail);
+                    }
                 }
-            }
+                request.PageToken = users_page.NextPageToken;
+            } while (!String.IsNullOrEmpty(request.PageToken));
             return list_user_email;
         }
 
@@ -269,9 +273,11 @@ namespace Cloud_Drive_Migrator
             {
                 uploadStream.Dispose();
             });
-            // Blocks until the upload finishes. The returned IUploadProgress is not inspected, so
-            // a failed upload does not throw here.
+            // Blocks until the upload finishes. A failed upload rethrows the exception it ended
+            // with.
             progress.Wait();
+            if (progress.Result.Status == UploadStatus.Failed)
+                throw progress.Result.Exception;
         }
     }
 }

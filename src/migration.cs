@@ -356,9 +356,8 @@ namespace Cloud_Drive_Migrator
         /// Network failures (WebException, SocketException, TaskCanceledException), thrown directly
         /// or as the inner exception, ask the user whether to resume. On "Yes" this returns
         /// normally, so the current file is left uncopied and the tree walk goes on with the next
-        /// node. On "No" an exception is thrown that ends the migration task. An exception with no
-        /// inner exception and no network type is wrapped with the pair-specific message and
-        /// rethrown.
+        /// node. On "No" an exception is thrown that ends the migration task. Any other exception
+        /// is wrapped with the pair-specific message and rethrown.
         /// </summary>
         private static void handle_migration_exception(Exception ex, string exception_message)
         {
@@ -368,12 +367,9 @@ namespace Cloud_Drive_Migrator
             }
             else
             {
-                if(ex.InnerException != null)
+                if(ex.InnerException is WebException || ex.InnerException is SocketException || ex.InnerException is TaskCanceledException)
                 {
-                    if(ex.InnerException is WebException || ex.InnerException is SocketException || ex.InnerException is TaskCanceledException)
-                    {
-                        resume_migration();
-                    }
+                    resume_migration();
                 }
                 else
                 {

@@ -155,17 +155,24 @@ namespace Cloud_Drive_Migrator.Tests
             });
         }
 
-        [Fact]
-        public void A_file_that_fails_goes_to_the_error_log()
+        [Theory]
+        [InlineData("GDrive", "src@corp.example")]
+        [InlineData("GDrive", "src@corp.example/Docs/a.txt/")]
+        [InlineData("DropBox", "src@corp.example")]
+        public void A_file_that_fails_goes_to_the_error_log(string dest_type, string blocker)
         {
             Account("gdrive", "src@corp.example", "Docs/a.txt");
-            string dest = Account("gdrive", "dest@corp.example");
-            File.WriteAllText(Path.Combine(dest, "src@corp.example"), "a file where the folder should go");
+            string dest = Account(Service(dest_type), "dest@corp.example");
+            // A file where a folder should go, or a folder where the file should go.
+            if (blocker.EndsWith("/"))
+                Directory.CreateDirectory(Path.Combine(dest, blocker));
+            else
+                File.WriteAllText(Path.Combine(dest, blocker), "a file where the folder should go");
             Run(() =>
             {
-                Prepare("GDrive", "src@corp.example", "GDrive", "dest@corp.example");
-                Assert.StartsWith("Migration stopped: GDrive to GDrive Migration Failed", Migrate());
-                Assert.Contains("GDrive to GDrive Migration Failed", File.ReadAllText(global_var_func.error_log_file_path));
+                Prepare("GDrive", "src@corp.example", dest_type, "dest@corp.example");
+                Assert.StartsWith("Migration stopped: GDrive to " + dest_type + " Migration Failed", Migrate());
+                Assert.Contains("GDrive to " + dest_type + " Migration Failed", File.ReadAllText(global_var_func.error_log_file_path));
             });
         }
 
