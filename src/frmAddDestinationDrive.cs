@@ -103,7 +103,7 @@ namespace Cloud_Drive_Migrator
                 }
                 else
                 {
-                    File.AppendAllText(global_var_func.error_log_file_path, "Destination Drive Login-" + Environment.NewLine + DateTime.Now.ToString("yyyy-MM-dd_hh-mm") + Environment.NewLine + err + Environment.NewLine);
+                    File.AppendAllText(global_var_func.error_log_file_path, "Destination Drive Login-" + Environment.NewLine + DateTime.Now.ToString("yyyy-MM-dd_HH-mm") + Environment.NewLine + err + Environment.NewLine);
                     MessageBox.Show("An error occured.\n\nPlease try again", caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
                 this.Close();

@@ -253,26 +253,23 @@ namespace Cloud_Drive_Migrator
                 String caption = global_var_func.company_name + " " + global_var_func.product_name;
                 
                 // Network failures, whether thrown directly or wrapped as the inner exception,
-                // close the dialog without writing to the log. Only exceptions with no inner
-                // exception reach the error log below.
+                // close the dialog without writing to the log. Every other exception reaches the
+                // error log below.
                 if (err is System.Net.WebException || err is System.Net.Sockets.SocketException)
                 {
                     MessageBox.Show("Please check internet connection and try login again", caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     this.Close();
                 }
-                else if (err.InnerException != null)
+                else if (err.InnerException is System.Net.WebException || err.InnerException is System.Net.Sockets.SocketException)
                 {
-                    if (err.InnerException is System.Net.WebException || err.InnerException is System.Net.Sockets.SocketException)
-                    {
-                        MessageBox.Show("Please check internet connection and try login again", caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
-                        this.Close();
-                    }
+                    MessageBox.Show("Please check internet connection and try login again", caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    this.Close();
                 }
                 else
                 {
                     // Each log entry is stamped to the minute and followed by the full exception
                     // text.
-                    File.AppendAllText(global_var_func.error_log_file_path, "Source Drive Login-" + Environment.NewLine + DateTime.Now.ToString("yyyy-MM-dd_hh-mm") + Environment.NewLine + err + Environment.NewLine);
+                    File.AppendAllText(global_var_func.error_log_file_path, "Source Drive Login-" + Environment.NewLine + DateTime.Now.ToString("yyyy-MM-dd_HH-mm") + Environment.NewLine + err + Environment.NewLine);
                     MessageBox.Show("An error occured.\n\nPlease try again", caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     this.Close();
                 }
@@ -431,7 +428,7 @@ namespace Cloud_Drive_Migrator
             }
             catch (Exception exc)
             {
-                File.AppendAllText(global_var_func.error_log_file_path, "Source Drive Add-" + Environment.NewLine + DateTime.Now.ToString("yyyy-MM-dd_hh-mm") + Environment.NewLine + exc + Environment.NewLine);
+                File.AppendAllText(global_var_func.error_log_file_path, "Source Drive Add-" + Environment.NewLine + DateTime.Now.ToString("yyyy-MM-dd_HH-mm") + Environment.NewLine + exc + Environment.NewLine);
                 String caption = global_var_func.company_name + " " + global_var_func.product_name;
                 MessageBox.Show("An error occured.\n\nPlease try again", caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 this.Close();

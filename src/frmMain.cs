@@ -166,7 +166,7 @@ namespace Cloud_Drive_Migrator
                 }
                 else
                 {
-                    File.AppendAllText(global_var_func.error_log_file_path, "Source Drive Hierarchy-" + Environment.NewLine + DateTime.Now.ToString("yyyy-MM-dd_hh-mm") + Environment.NewLine + err + Environment.NewLine);
+                    File.AppendAllText(global_var_func.error_log_file_path, "Source Drive Hierarchy-" + Environment.NewLine + DateTime.Now.ToString("yyyy-MM-dd_HH-mm") + Environment.NewLine + err + Environment.NewLine);
                     this.Invoke((Action)(() => MessageBox.Show("An error occured.\n\nPlease try again", caption, MessageBoxButtons.OK, MessageBoxIcon.Information)));
                 }
             }
@@ -348,7 +348,7 @@ namespace Cloud_Drive_Migrator
             this.stopButton.Enabled = false;
             if (e.Error != null)
             {
-                File.AppendAllText(global_var_func.error_log_file_path, "Migration-" + Environment.NewLine + DateTime.Now.ToString("yyyy-MM-dd_hh-mm") + Environment.NewLine + e.Error + Environment.NewLine);
+                File.AppendAllText(global_var_func.error_log_file_path, "Migration-" + Environment.NewLine + DateTime.Now.ToString("yyyy-MM-dd_HH-mm") + Environment.NewLine + e.Error + Environment.NewLine);
                 MessageBox.Show("Migration stopped: " + e.Error.Message + "\n\n" + global_var_func.files_processed_count + " files were migrated", caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
             }
             else

@@ -116,7 +116,7 @@ namespace Cloud_Drive_Migrator
         {
             // redirect_uri must match the one sent to the authorize page, or the token endpoint
             // rejects the code.
-            string payload = String.Format("client_id={0}&redirect_uri={1}&client_secret={2}&code={3}&grant_type=authorization_code", client_id, redirect_uri, client_secret, code);
+            string payload = String.Format("client_id={0}&redirect_uri={1}&client_secret={2}&code={3}&grant_type=authorization_code", Uri.EscapeDataString(client_id), Uri.EscapeDataString(redirect_uri.ToString()), Uri.EscapeDataString(client_secret), Uri.EscapeDataString(code));
             var payload_bytes = Encoding.UTF8.GetBytes(payload);
 
             var request = (HttpWebRequest)WebRequest.Create(global_var_func.onedrive_login_host + "common/oauth2/v2.0/token");
@@ -164,7 +164,7 @@ namespace Cloud_Drive_Migrator
         /// </summary>
         private static Tuple<string, DateTime, string> fetch_access_token_using_refresh_token(string refresh_token, string client_id, Uri redirect_uri, string client_secret, string cred_path)
         {
-            string payload = String.Format("client_id={0}&redirect_uri={1}&client_secret={2}&refresh_token={3}&grant_type=refresh_token", client_id, redirect_uri, client_secret, refresh_token);
+            string payload = String.Format("client_id={0}&redirect_uri={1}&client_secret={2}&refresh_token={3}&grant_type=refresh_token", Uri.EscapeDataString(client_id), Uri.EscapeDataString(redirect_uri.ToString()), Uri.EscapeDataString(client_secret), Uri.EscapeDataString(refresh_token));
             var payload_bytes = Encoding.UTF8.GetBytes(payload);
 
             var request = (HttpWebRequest)WebRequest.Create(global_var_func.onedrive_login_host + "common/oauth2/v2.0/token");
@@ -569,12 +569,11 @@ namespace Cloud_Drive_Migrator
             // last.
             int maxSizeInBytes = 52428800;
 
-            // The whole file is read into memory before any chunk is sent.
-            var fileBytes = System.IO.File.ReadAllBytes(from_file_path);
-            long fileBytesLength = fileBytes.Length;
-
-            using (var stream = new MemoryStream(fileBytes))
+            // The file is read from disk one chunk at a time, as each chunk is sent.
+            using (var stream = System.IO.File.OpenRead(from_file_path))
             {
+                long fileBytesLength = stream.Length;
+
                 // For example, a 125829120-byte file gives ceil(2.4) = 3 chunks. A zero-byte file
                 // gives 0, so no chunk is sent.
                 double numberOfChunks = Math.Ceiling((double)stream.Length / (double)maxSizeInBytes);
@@ -593,7 +592,7 @@ namespace Cloud_Drive_Migrator
                     // Ranges are inclusive and carry the total size. For a 125829120-byte file,
                     // chunk 0 is "bytes 0-52428799/125829120" and chunk 2 is "bytes
                     // 104857600-125829119/125829120".
-                    string range = "bytes " + (maxSizeInBytes * offset).ToString() + "-" + (maxSizeInBytes * offset + chunkedFileBytesLength - 1).ToString() + "/" + fileBytesLength.ToString();
+                    string range = "bytes " + ((long)maxSizeInBytes * offset).ToString() + "-" + ((long)maxSizeInBytes * offset + chunkedFileBytesLength - 1).ToString() + "/" + fileBytesLength.ToString();
                     request.Headers.Add("Content-Range", range);
                     Stream newStream = request.GetRequestStream();
                     newStream.Write(chunkedFile, 0, chunkedFileBytesLength);

@@ -57,7 +57,7 @@ namespace Cloud_Drive_Migrator
             public string id { get; set; }
             public DateTime lastModifiedDateTime { get; set; }
             public string name { get; set; }
-            public int size { get; set; }
+            public long size { get; set; }
             public string webUrl { get; set; }
             public DICRES_Createdby createdBy { get; set; }
             public DICRES_Lastmodifiedby lastModifiedBy { get; set; }
@@ -174,7 +174,7 @@ namespace Cloud_Drive_Migrator
             public DateTime lastModifiedDateTime { get; set; }
             public string name { get; set; }
             public CFRES_Parentreference parentReference { get; set; }
-            public int size { get; set; }
+            public long size { get; set; }
             public CFRES_Folder folder { get; set; }
         }
 

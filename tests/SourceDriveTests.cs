@@ -20,8 +20,9 @@ namespace Cloud_Drive_Migrator.Tests
         }
 
         [Fact]
-        public void Login_refuses_no_drive_no_id_and_a_drive_the_licence_does_not_allow()
+        public void Login_refuses_no_drive_no_id_and_a_drive_the_licence_does_not_allow_and_logs_a_failed_sign_in()
         {
+            Directory.CreateDirectory(root);
             Run(() => OnDialog<frmAddSourceDrive>(() => Click(main, "addSourceDriveButton"), dialog =>
             {
                 var combo = Field<ImageComboBox.ImageComboBox>(dialog, "selectDriveComboBox");
@@ -32,9 +33,14 @@ namespace Cloud_Drive_Migrator.Tests
                 global_var_func.license_demo = false;
                 global_var_func.allowed_drive = "OneDrive";
                 Click(dialog, "loginButton");
-                Assert.Equal(new[] { "Please select a drive first!", "Enter Drive Id!", "OneDrive is the only drive option allowed." }, messages);
                 Assert.False(Field<Button>(dialog, "addButton").Enabled);
-                dialog.Close();
+                // No sign-in was made for this id, and no browser can open here.
+                combo.SelectedIndex = 2;
+                Field<TextBox>(dialog, "driveIdTextBox").Text = "nobody@corp.example";
+                Click(dialog, "loginButton");
+                Assert.Equal(new[] { "Please select a drive first!", "Enter Drive Id!", "OneDrive is the only drive option allowed.", "An error occured.\n\nPlease try again" }, messages);
+                Assert.StartsWith("Source Drive Login-", File.ReadAllText(global_var_func.error_log_file_path));
+                Assert.False(dialog.Visible);
             }));
         }
 
@@ -84,11 +90,14 @@ namespace Cloud_Drive_Migrator.Tests
             Account("gdrive", "bob@corp.example", "Bob/b1.txt");
             Account("gdrive", "dan@corp.example", "Dan/d1.txt");
             Account("gdrive", "eve@other.example", "Eve/e1.txt");
+            string[] more_than_a_page = Enumerable.Range(0, 100).Select(i => "u" + i.ToString("000") + "@corp.example").ToArray();
+            foreach (string user in more_than_a_page)
+                Account("gdrive", user);
             Run(() =>
             {
                 AddAdminSource("GDrive", "admin@corp.example", dialog =>
                 {
-                    Assert.Equal(new[] { "admin@corp.example", "bob@corp.example", "dan@corp.example" }, ListedUsers(dialog));
+                    Assert.Equal(new[] { "admin@corp.example", "bob@corp.example", "dan@corp.example" }.Concat(more_than_a_page), ListedUsers(dialog));
                     Click(dialog, "addButton");
                     Assert.Equal("Select atleast one user account", messages.Last());
                     CheckUsers(dialog, "bob@corp.example");
@@ -120,7 +129,9 @@ namespace Cloud_Drive_Migrator.Tests
         [Fact]
         public void OneDrive_single_user_and_administrator_drives_fill_the_tree()
         {
-            Account("onedrive", "erin@corp.example", "Work/w1.docx", "Work/Old/w0.xlsx");
+            string erin = Account("onedrive", "erin@corp.example", "Work/w1.docx", "Work/Old/w0.xlsx");
+            using (var over_2_gb = File.Create(Path.Combine(erin, "Work", "big.iso")))
+                over_2_gb.SetLength(3L << 30);
             Account("onedrive", "admin@corp.example");
             Account("onedrive", "hal@corp.example", "Hal/h1.txt");
             Account("onedrive", "ivy@else.example", "Ivy/i1.txt");
@@ -133,7 +144,7 @@ namespace Cloud_Drive_Migrator.Tests
                     CheckUsers(dialog, "hal@corp.example");
                 });
                 WaitForTree("erin@corp.example/Work/Old/w0.xlsx", "admin@corp.example/hal@corp.example/Hal/h1.txt");
-                Assert.Equal(new[] { "erin@corp.example", "erin@corp.example/Work", "erin@corp.example/Work/Old", "erin@corp.example/Work/Old/w0.xlsx", "erin@corp.example/Work/w1.docx",
+                Assert.Equal(new[] { "erin@corp.example", "erin@corp.example/Work", "erin@corp.example/Work/Old", "erin@corp.example/Work/Old/w0.xlsx", "erin@corp.example/Work/big.iso", "erin@corp.example/Work/w1.docx",
                     "admin@corp.example", "admin@corp.example/hal@corp.example", "admin@corp.example/hal@corp.example/Hal", "admin@corp.example/hal@corp.example/Hal/h1.txt" }, Tree());
             });
         }
