@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using System.Threading;
 using Google.Apis.Util.Store;
 using Google.Apis.Upload;
+using Google.Apis.Download;
 using Google.Apis.Admin.Directory.directory_v1;
 using Google.Apis.Admin.Directory.directory_v1.Data;
 using Google.Apis.Services;
@@ -230,12 +231,13 @@ namespace Cloud_Drive_Migrator
         }
 
         /// <summary>
-        /// The whole file is buffered in memory before anything is written, so memory use grows
-        /// with file size. FileMode.Create overwrites an existing file at to_file_path.
+        /// The download is written straight to to_file_path. FileMode.Create overwrites an existing
+        /// file at to_file_path. A failed download rethrows the exception it ended with.
         /// </summary>
         public static void download_file(DriveService service, string from_file_id, string to_file_path, string mime_type, bool google_doc_flag)
         {
-            var stream1 = new MemoryStream();
+            var stream1 = new System.IO.FileStream(to_file_path, FileMode.Create, FileAccess.Write);
+            IDownloadProgress download_progress;
 
             // Native Google docs have no binary content and must be exported to mime_type; other
             // files are downloaded as-is.
@@ -243,18 +245,17 @@ namespace Cloud_Drive_Migrator
             {
                 // Is not a google doc
                 var request = service.Files.Get(from_file_id);
-                request.Download(stream1);
+                download_progress = request.Download(stream1);
             }
             else
             {
                 // Is a google doc
                 var request = service.Files.Export(from_file_id, mime_type);
-                request.Download(stream1);
+                download_progress = request.Download(stream1);
             }
-            System.IO.FileStream file = new System.IO.FileStream(to_file_path, FileMode.Create, FileAccess.Write);
-            stream1.WriteTo(file);
-            file.Close();
             stream1.Close();
+            if (download_progress.Status == DownloadStatus.Failed)
+                throw download_progress.Exception;
         }
 
         public static void upload_file(DriveService service, string from_file_path, string to_file_title, string parent_id, string mime_type)

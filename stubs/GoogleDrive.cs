@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 using Google.Apis.Auth.OAuth2;
 using Google.Apis.Services;
 using Google.Apis.Upload;
+using Google.Apis.Download;
 using Stubs;
 
 namespace Google.Apis.Drive.v2
@@ -126,10 +127,25 @@ namespace Google.Apis.Drive.v2
                 return service.Describe(full_path);
             }
 
-            public void Download(Stream stream)
+            public IDownloadProgress Download(Stream stream)
             {
-                using (var source = System.IO.File.OpenRead(full_path))
-                    source.CopyTo(stream);
+                try
+                {
+                    using (var source = System.IO.File.OpenRead(full_path))
+                        source.CopyTo(stream);
+                    return new DownloadProgress { Status = DownloadStatus.Completed, BytesDownloaded = stream.Length };
+                }
+                catch (Exception e)
+                {
+                    return new DownloadProgress { Status = DownloadStatus.Failed, Exception = e };
+                }
+            }
+
+            private class DownloadProgress : IDownloadProgress
+            {
+                public DownloadStatus Status { get; set; }
+                public long BytesDownloaded { get; set; }
+                public Exception Exception { get; set; }
             }
         }
 

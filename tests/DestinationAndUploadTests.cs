@@ -64,27 +64,5 @@ namespace Cloud_Drive_Migrator.Tests
             using (var sha = SHA256.Create())
                 Assert.Equal(sha.ComputeHash(File.ReadAllBytes(local)), sha.ComputeHash(File.ReadAllBytes(uploaded)));
         }
-
-        [Fact]
-        public void A_OneDrive_upload_over_2_GB_arrives_whole()
-        {
-            string local = Path.Combine(Account("onedrive", "local@x.example"), "big.iso");
-            using (var file = File.Create(local))
-            {
-                file.Seek(1L << 31, SeekOrigin.Begin);
-                file.WriteByte(42);
-            }
-            global_var_func.cur_dest_access_token = StandIn.IssueToken("onedrive-access", "o@corp.example");
-            global_var_func.cur_dest_access_token_expiration_timestamp = DateTime.Now.AddHours(1);
-
-            onedrive.upload_file("o@corp.example", "me/", "root:/Big/big.iso:/", local);
-
-            using (var uploaded = File.OpenRead(Path.Combine(root, "onedrive", "o@corp.example", "Big", "big.iso")))
-            {
-                Assert.Equal((1L << 31) + 1, uploaded.Length);
-                uploaded.Seek(-1, SeekOrigin.End);
-                Assert.Equal(42, uploaded.ReadByte());
-            }
-        }
     }
 }

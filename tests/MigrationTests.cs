@@ -77,6 +77,28 @@ namespace Cloud_Drive_Migrator.Tests
         }
 
         [Fact]
+        public void A_file_over_2_GB_goes_from_GDrive_to_OneDrive_whole()
+        {
+            using (var file = File.Create(Path.Combine(Account("gdrive", "src@corp.example"), "big.iso")))
+            {
+                file.Seek(1L << 31, SeekOrigin.Begin);
+                file.WriteByte(42);
+            }
+            string dest = Account("onedrive", "dest@corp.example");
+            Run(() =>
+            {
+                Prepare("GDrive", "src@corp.example", "OneDrive", "dest@corp.example");
+                Assert.Equal("Migration finished!\n\n1 files were migrated", Migrate());
+                using (var copy = File.OpenRead(Path.Combine(dest, "src@corp.example", "big.iso")))
+                {
+                    Assert.Equal((1L << 31) + 1, copy.Length);
+                    copy.Seek(-1, SeekOrigin.End);
+                    Assert.Equal(42, copy.ReadByte());
+                }
+            });
+        }
+
+        [Fact]
         public void Administrator_drive_copies_each_checked_user_under_the_user_name()
         {
             Account("onedrive", "admin@corp.example");
