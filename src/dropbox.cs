@@ -88,9 +88,15 @@ namespace Cloud_Drive_Migrator
             using (var team_client = new DropboxTeamClient(access_token))
             {
                 MembersListResult members = team_client.Team.MembersListAsync().Result;
-                foreach (TeamMemberInfo member in members.Members)
+                while (true)
                 {
-                    member_map[member.Profile.Email] = member.Profile.TeamMemberId;
+                    foreach (TeamMemberInfo member in members.Members)
+                    {
+                        member_map[member.Profile.Email] = member.Profile.TeamMemberId;
+                    }
+                    if (!members.HasMore)
+                        break;
+                    members = team_client.Team.MembersListContinueAsync(members.Cursor).Result;
                 }
             }
             return member_map;

@@ -237,36 +237,46 @@ namespace Cloud_Drive_Migrator
         #region Get Drive Users
 
         /// <summary>
-        /// Lists the mail address of each user returned by the first response of /users. A user
-        /// with no mailbox adds a null entry.
+        /// Lists the mail address of each user of /users, page by page. A user with no mailbox
+        /// adds a null entry.
         /// </summary>
         public static List<string> get_admin_users(string access_token)
         {
-            var request = (HttpWebRequest)WebRequest.Create(global_var_func.onedrive_graph_host + "v1.0/users");
-            request.Method = "GET";
-            request.KeepAlive = true;
-            request.Headers.Add("Authorization", String.Format("Bearer {0}", access_token));
-            HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-            string resp_json = "";
-
-            using (var streamReader = new StreamReader(response.GetResponseStream()))
-            {
-                resp_json = streamReader.ReadToEnd();
-            }
-
-            if (response.StatusCode != HttpStatusCode.OK)
-            {
-                throw new Exception("Get users api call failed. Response = " + resp_json);
-            }
-
-            var res_obj = JsonConvert.DeserializeObject<onedrive_api_response.UsersResponse>(resp_json);
-
             List<string> drive_user_list = new List<string>();
+            string request_url = global_var_func.onedrive_graph_host + "v1.0/users";
 
-            foreach (onedrive_api_response.URES_DriveUser user in res_obj.value)
+            // Each page but the last names the next one in "@odata.nextLink".
+            do
             {
-                drive_user_list.Add(user.mail);
-            }
+                var request = (HttpWebRequest)WebRequest.Create(request_url);
+                request.Method = "GET";
+                request.KeepAlive = true;
+                request.Headers.Add("Authorization", String.Format("Bearer {0}", access_token));
+                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+                string resp_json = "";
+
+                using (var streamReader = new StreamReader(response.GetResponseStream()))
+                {
+                    resp_json = streamReader.ReadToEnd();
+                }
+
+                if (response.StatusCode != HttpStatusCode.OK)
+                {
+                    throw new Exception("Get users api call failed. Response = " + resp_json);
+                }
+
+                var res_obj = JsonConvert.DeserializeObject<onedrive_api_response.UsersResponse>(resp_json);
+
+                foreach (onedrive_api_response.URES_DriveUser user in res_obj.value)
+                {
+                    drive_user_list.Add(user.mail);
+                }
+
+                // The key starts with "@" and contains dots, so it is read from a dictionary.
+                object next_link;
+                JsonConvert.DeserializeObject<Dictionary<string, Object>>(resp_json).TryGetValue("@odata.nextLink", out next_link);
+                request_url = (string)next_link;
+            } while (request_url != null);
 
             return drive_user_list;
         }
@@ -346,7 +356,7 @@ namespace Cloud_Drive_Migrator
 
         /// <summary>
         /// Recursively adds every child of items_path under parent_node, depth first, with one
-        /// request per folder.
+        /// request per page of each folder.
         /// </summary>
         public static void create_onedrive_hierarchy(string src_drive_id, string drive_user, string items_path, TreeNode parent_node, frmMain mainForm)
         {
@@ -357,68 +367,78 @@ namespace Cloud_Drive_Migrator
                 refresh_source_token_before_expiry(src_drive_id);
             }
 
-            var request = (HttpWebRequest)WebRequest.Create(String.Format("{2}v1.0/{0}drive/{1}children", drive_user, items_path, global_var_func.onedrive_graph_host));
-            request.Method = "GET";
-            request.KeepAlive = true;
-            request.Headers.Add("Authorization", String.Format("Bearer {0}", global_var_func.cur_src_access_token));
-            HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-            string resp_json = "";
+            string request_url = String.Format("{2}v1.0/{0}drive/{1}children", drive_user, items_path, global_var_func.onedrive_graph_host);
 
-            using (var streamReader = new StreamReader(response.GetResponseStream()))
+            // Each page but the last names the next one in "@odata.nextLink".
+            do
             {
-                resp_json = streamReader.ReadToEnd();
-            }
+                var request = (HttpWebRequest)WebRequest.Create(request_url);
+                request.Method = "GET";
+                request.KeepAlive = true;
+                request.Headers.Add("Authorization", String.Format("Bearer {0}", global_var_func.cur_src_access_token));
+                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+                string resp_json = "";
 
-            if (response.StatusCode != HttpStatusCode.OK)
-            {
-                throw new Exception("Get drive item children api call failed. Response = " + resp_json);
-            }
-
-            var res_obj = JsonConvert.DeserializeObject<onedrive_api_response.DriveItemChildrenResponse>(resp_json);
-
-            foreach (onedrive_api_response.DICRES_DriveItemChildren item in res_obj.value)
-            {
-                string itemType;
-
-                // Anything without a file facet, including special items, is treated as a folder
-                // and walked into.
-                if (item.file != null)
+                using (var streamReader = new StreamReader(response.GetResponseStream()))
                 {
-                    itemType = "File";
-                }
-                else
-                {
-                    itemType = "Folder";
+                    resp_json = streamReader.ReadToEnd();
                 }
 
-                string name = item.name;
-                string itemId = item.id;
-
-                TreeNode newNode = new TreeNode(name);
-                // The node's Name carries the drive item id so later steps can address the item.
-                // The Text is only the display name.
-                newNode.Name = itemId;
-
-                if (itemType == "Folder")
+                if (response.StatusCode != HttpStatusCode.OK)
                 {
-                    // Image indexes refer to the tree view's image list: 0 is a folder, 1 is a
-                    // file.
-                    newNode.ImageIndex = newNode.SelectedImageIndex = 0;
-                }
-                else
-                {
-                    newNode.ImageIndex = newNode.SelectedImageIndex = 1;
+                    throw new Exception("Get drive item children api call failed. Response = " + resp_json);
                 }
 
-                // This method runs off the UI thread, so the node is added through Invoke on the
-                // tree view's thread.
-                mainForm.sourceDrivesTreeView.Invoke(frmMain.treeviewDelegate, new object[] { newNode, parent_node });
+                var res_obj = JsonConvert.DeserializeObject<onedrive_api_response.DriveItemChildrenResponse>(resp_json);
 
-                if (itemType == "Folder")
+                foreach (onedrive_api_response.DICRES_DriveItemChildren item in res_obj.value)
                 {
-                    create_onedrive_hierarchy(src_drive_id, drive_user, "items/" + itemId + @"/", newNode, mainForm);
+                    string itemType;
+
+                    // Anything without a file facet, including special items, is treated as a folder
+                    // and walked into.
+                    if (item.file != null)
+                    {
+                        itemType = "File";
+                    }
+                    else
+                    {
+                        itemType = "Folder";
+                    }
+
+                    string name = item.name;
+                    string itemId = item.id;
+
+                    TreeNode newNode = new TreeNode(name);
+                    // The node's Name carries the drive item id so later steps can address the item.
+                    // The Text is only the display name.
+                    newNode.Name = itemId;
+
+                    if (itemType == "Folder")
+                    {
+                        // Image indexes refer to the tree view's image list: 0 is a folder, 1 is a
+                        // file.
+                        newNode.ImageIndex = newNode.SelectedImageIndex = 0;
+                    }
+                    else
+                    {
+                        newNode.ImageIndex = newNode.SelectedImageIndex = 1;
+                    }
+
+                    // This method runs off the UI thread, so the node is added through Invoke on the
+                    // tree view's thread.
+                    mainForm.sourceDrivesTreeView.Invoke(frmMain.treeviewDelegate, new object[] { newNode, parent_node });
+
+                    if (itemType == "Folder")
+                    {
+                        create_onedrive_hierarchy(src_drive_id, drive_user, "items/" + itemId + @"/", newNode, mainForm);
+                    }
                 }
-            }
+
+                object next_link;
+                JsonConvert.DeserializeObject<Dictionary<string, Object>>(resp_json).TryGetValue("@odata.nextLink", out next_link);
+                request_url = (string)next_link;
+            } while (request_url != null);
         }
 
         /// <summary>

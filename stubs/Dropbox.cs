@@ -385,14 +385,25 @@ namespace Dropbox.Api.Team.Routes
 
         public Task<MembersListResult> MembersListAsync(uint limit = 1000)
         {
+            return MembersListContinueAsync(limit + "|0");
+        }
+
+        /// <summary>The cursor holds the page size and the index of the next member.</summary>
+        public Task<MembersListResult> MembersListContinueAsync(string cursor)
+        {
             return Task.Run(() =>
             {
                 if (account == null)
                     throw new AuthException("invalid_access_token");
+                string[] parts = cursor.Split('|');
+                int limit = int.Parse(parts[0]), start = int.Parse(parts[1]);
+                List<string> accounts = StandIn.DomainAccounts("dropbox", account);
                 return new MembersListResult
                 {
-                    Members = StandIn.DomainAccounts("dropbox", account).Take((int)limit)
-                        .Select(a => new TeamMemberInfo { Profile = new TeamMemberProfile { Email = a, TeamMemberId = "dbmid:" + a } }).ToList()
+                    Members = accounts.Skip(start).Take(limit)
+                        .Select(a => new TeamMemberInfo { Profile = new TeamMemberProfile { Email = a, TeamMemberId = "dbmid:" + a } }).ToList(),
+                    HasMore = start + limit < accounts.Count,
+                    Cursor = limit + "|" + (start + limit)
                 };
             });
         }

@@ -2,7 +2,8 @@
 // serving the routes onedrive.cs calls, on the stand-in's OneDrive accounts (onedrive/<mail>/).
 // Refresh tokens are the ones the sign-in stand-in issued; each grant replaces the refresh token
 // it was given, and an unknown one is refused with 400. Access tokens are kept in the same on-disk
-// register, so they outlive a restart of the server as a real service's do.
+// register, so they outlive a restart of the server as a real service's do. Listings come in
+// pages of Graph's default sizes: 100 users, 200 children.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -57,6 +58,19 @@ namespace Stubs
             context.Response.ContentLength64 = bytes.Length;
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.Close();
+        }
+
+        /// <summary>
+        /// Answers a listing one page at a time, as Graph does: a page but the last names the next
+        /// one in "@odata.nextLink" (the same address with $skiptoken, the index of its first item).
+        /// </summary>
+        private static void Page(HttpListenerContext context, List<object> items, int page_size)
+        {
+            int start = int.Parse(context.Request.QueryString["$skiptoken"] ?? "0");
+            var page = new Dictionary<string, object> { { "value", items.Skip(start).Take(page_size) } };
+            if (start + page_size < items.Count)
+                page["@odata.nextLink"] = context.Request.Url.GetLeftPart(UriPartial.Path) + "?$skiptoken=" + (start + page_size);
+            Reply(context, 200, page);
         }
 
         private static string ReadBody(HttpListenerContext context)
@@ -140,7 +154,7 @@ namespace Stubs
             }
             if (path == "users")
             {
-                Reply(context, 200, new { value = StandIn.DomainAccounts("onedrive", caller).Select(a => new { mail = a, userPrincipalName = a, id = StandIn.Id(a) }) });
+                Page(context, StandIn.DomainAccounts("onedrive", caller).Select(a => (object)new { mail = a, userPrincipalName = a, id = StandIn.Id(a) }).ToList(), 100);
                 return;
             }
             string account = caller;
@@ -174,7 +188,7 @@ namespace Stubs
             if (item_path == null || !Directory.Exists(item_path) && !File.Exists(item_path))
                 throw new FileNotFoundException(path);
             if (children && method == "GET")
-                Reply(context, 200, new { value = Directory.GetFileSystemEntries(item_path).OrderBy(e => e, StringComparer.Ordinal).Select(e => Item(folder, e, Url, account)) });
+                Page(context, Directory.GetFileSystemEntries(item_path).OrderBy(e => e, StringComparer.Ordinal).Select(e => Item(folder, e, Url, account)).ToList(), 200);
             else if (children && method == "POST")
             {
                 var request = JsonConvert.DeserializeObject<Dictionary<string, object>>(ReadBody(context));

@@ -113,11 +113,14 @@ namespace Cloud_Drive_Migrator.Tests
             Account("dropbox", "boss@team.example");
             Account("dropbox", "fay@team.example", "Fay/f1.txt");
             Account("dropbox", "gil@team.example", "Gil/g1.txt");
+            string[] more_than_a_page = Enumerable.Range(0, 1000).Select(i => "u" + i.ToString("0000") + "@team.example").ToArray();
+            foreach (string user in more_than_a_page)
+                Account("dropbox", user);
             Run(() =>
             {
                 AddAdminSource("DropBox", "boss@team.example", dialog =>
                 {
-                    Assert.Equal(new[] { "boss@team.example", "fay@team.example", "gil@team.example" }, ListedUsers(dialog));
+                    Assert.Equal(new[] { "boss@team.example", "fay@team.example", "gil@team.example" }.Concat(more_than_a_page), ListedUsers(dialog));
                     CheckUsers(dialog, "gil@team.example");
                 });
                 WaitForTree("boss@team.example/gil@team.example/Gil/g1.txt");
@@ -129,23 +132,29 @@ namespace Cloud_Drive_Migrator.Tests
         [Fact]
         public void OneDrive_single_user_and_administrator_drives_fill_the_tree()
         {
-            string erin = Account("onedrive", "erin@corp.example", "Work/w1.docx", "Work/Old/w0.xlsx");
+            string[] more_than_a_page = Enumerable.Range(0, 201).Select(i => "erin@corp.example/Work/Many/f" + i.ToString("000") + ".txt").ToArray();
+            string erin = Account("onedrive", "erin@corp.example", new[] { "Work/w1.docx", "Work/Old/w0.xlsx" }.Concat(more_than_a_page.Select(f => f.Substring(18))).ToArray());
             using (var over_2_gb = File.Create(Path.Combine(erin, "Work", "big.iso")))
                 over_2_gb.SetLength(3L << 30);
             Account("onedrive", "admin@corp.example");
             Account("onedrive", "hal@corp.example", "Hal/h1.txt");
             Account("onedrive", "ivy@else.example", "Ivy/i1.txt");
+            string[] more_than_a_page_of_users = Enumerable.Range(0, 100).Select(i => "u" + i.ToString("000") + "@corp.example").ToArray();
+            foreach (string user in more_than_a_page_of_users)
+                Account("onedrive", user);
             Run(() =>
             {
                 AddSource("OneDrive", "erin@corp.example");
+                // The walk reads the current source's token, so the next drive waits for it.
+                WaitForTree("erin@corp.example/Work/w1.docx");
                 AddAdminSource("OneDrive", "admin@corp.example", dialog =>
                 {
-                    Assert.Equal(new[] { "admin@corp.example", "erin@corp.example", "hal@corp.example" }, ListedUsers(dialog));
+                    Assert.Equal(new[] { "admin@corp.example", "erin@corp.example", "hal@corp.example" }.Concat(more_than_a_page_of_users), ListedUsers(dialog));
                     CheckUsers(dialog, "hal@corp.example");
                 });
-                WaitForTree("erin@corp.example/Work/Old/w0.xlsx", "admin@corp.example/hal@corp.example/Hal/h1.txt");
-                Assert.Equal(new[] { "erin@corp.example", "erin@corp.example/Work", "erin@corp.example/Work/Old", "erin@corp.example/Work/Old/w0.xlsx", "erin@corp.example/Work/big.iso", "erin@corp.example/Work/w1.docx",
-                    "admin@corp.example", "admin@corp.example/hal@corp.example", "admin@corp.example/hal@corp.example/Hal", "admin@corp.example/hal@corp.example/Hal/h1.txt" }, Tree());
+                WaitForTree("admin@corp.example/hal@corp.example/Hal/h1.txt");
+                Assert.Equal(new[] { "erin@corp.example", "erin@corp.example/Work", "erin@corp.example/Work/Many" }.Concat(more_than_a_page).Concat(new[] { "erin@corp.example/Work/Old", "erin@corp.example/Work/Old/w0.xlsx", "erin@corp.example/Work/big.iso", "erin@corp.example/Work/w1.docx",
+                    "admin@corp.example", "admin@corp.example/hal@corp.example", "admin@corp.example/hal@corp.example/Hal", "admin@corp.example/hal@corp.example/Hal/h1.txt" }), Tree());
             });
         }
 
