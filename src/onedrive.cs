@@ -116,7 +116,7 @@ namespace Cloud_Drive_Migrator
         {
             // redirect_uri must match the one sent to the authorize page, or the token endpoint
             // rejects the code.
-            string payload = String.Format("client_id={0}&redirect_uri={1}&client_secret={2}&code={3}&grant_type=authorization_code", Uri.EscapeDataString(client_id), Uri.EscapeDataString(redirect_uri.ToString()), Uri.EscapeDataString(client_secret), Uri.EscapeDataString(code));
+            string payload = String.Format("client_id={0}&redirect_uri={1}&client_secret={2}&code={3}&grant_type=authorization_code", WebUtility.UrlEncode(client_id), WebUtility.UrlEncode(redirect_uri.ToString()), WebUtility.UrlEncode(client_secret), WebUtility.UrlEncode(code));
             var payload_bytes = Encoding.UTF8.GetBytes(payload);
 
             var request = (HttpWebRequest)WebRequest.Create(global_var_func.onedrive_login_host + "common/oauth2/v2.0/token");
@@ -164,7 +164,7 @@ namespace Cloud_Drive_Migrator
         /// </summary>
         private static Tuple<string, DateTime, string> fetch_access_token_using_refresh_token(string refresh_token, string client_id, Uri redirect_uri, string client_secret, string cred_path)
         {
-            string payload = String.Format("client_id={0}&redirect_uri={1}&client_secret={2}&refresh_token={3}&grant_type=refresh_token", Uri.EscapeDataString(client_id), Uri.EscapeDataString(redirect_uri.ToString()), Uri.EscapeDataString(client_secret), Uri.EscapeDataString(refresh_token));
+            string payload = String.Format("client_id={0}&redirect_uri={1}&client_secret={2}&refresh_token={3}&grant_type=refresh_token", WebUtility.UrlEncode(client_id), WebUtility.UrlEncode(redirect_uri.ToString()), WebUtility.UrlEncode(client_secret), WebUtility.UrlEncode(refresh_token));
             var payload_bytes = Encoding.UTF8.GetBytes(payload);
 
             var request = (HttpWebRequest)WebRequest.Create(global_var_func.onedrive_login_host + "common/oauth2/v2.0/token");
