@@ -255,12 +255,7 @@ namespace Cloud_Drive_Migrator
                 // Network failures, whether thrown directly or wrapped as the inner exception,
                 // close the dialog without writing to the log. Every other exception reaches the
                 // error log below.
-                if (err is System.Net.WebException || err is System.Net.Sockets.SocketException)
-                {
-                    MessageBox.Show("Please check internet connection and try login again", caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
-                    this.Close();
-                }
-                else if (err.InnerException is System.Net.WebException || err.InnerException is System.Net.Sockets.SocketException)
+                if (frmMain.is_network_error(err))
                 {
                     MessageBox.Show("Please check internet connection and try login again", caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     this.Close();

@@ -361,21 +361,15 @@ namespace Cloud_Drive_Migrator
         /// </summary>
         private static void handle_migration_exception(Exception ex, string exception_message)
         {
-            if(ex is WebException || ex is SocketException || ex is TaskCanceledException)
+            if(ex is WebException || ex is SocketException || ex is TaskCanceledException
+                || ex.InnerException is WebException || ex.InnerException is SocketException || ex.InnerException is TaskCanceledException)
             {
                 resume_migration();
             }
             else
             {
-                if(ex.InnerException is WebException || ex.InnerException is SocketException || ex.InnerException is TaskCanceledException)
-                {
-                    resume_migration();
-                }
-                else
-                {
-                    // throw an exception to come out of the migration task
-                    throw new Exception(exception_message, ex);
-                }
+                // throw an exception to come out of the migration task
+                throw new Exception(exception_message, ex);
             }
         }
 
