@@ -125,7 +125,7 @@ namespace Cloud_Drive_Migrator
         )
         {
             // first split the path wrt seperator
-            string[] folder_ids = folder_path.Split(separator[0]);
+            string[] folder_names = folder_path.Split(separator[0]);
 
             // loop each item in the path (if it does not exist - create it)
             string temp_path = "";
@@ -135,16 +135,16 @@ namespace Cloud_Drive_Migrator
             // so a folder is created only once per migration even when many files share it.
             // Example: "A/B/C" with separator "/" checks "A", then "A/B", then "A/B/C". A prefix
             // already in the map is reused, and only the missing deeper parts are created.
-            foreach (string folder_id in folder_ids)
+            foreach (string folder_name in folder_names)
             {
                 // join the current id in the path
                 if (temp_path == "")
                 {
-                    temp_path = folder_id;
+                    temp_path = folder_name;
                 }
                 else
                 {
-                    temp_path = temp_path + separator + folder_id;
+                    temp_path = temp_path + separator + folder_name;
                 }
 
                 // now check in the dictionary if this exists
@@ -159,10 +159,10 @@ namespace Cloud_Drive_Migrator
                 catch (Exception)
                 {
                     // create and get the new folder id
-                    deepest_folder_id = google_drive.create_folder(dest_service, folder_id, deepest_folder_id);
+                    deepest_folder_id = google_drive.create_folder(dest_service, folder_name, deepest_folder_id);
 
                     // add the new path to the map
-                    global_var_func.destination_folder_path_id_map[temp_path] = (string)deepest_folder_id;
+                    global_var_func.destination_folder_path_id_map[temp_path] = deepest_folder_id;
                 }
             }
 
@@ -182,7 +182,7 @@ namespace Cloud_Drive_Migrator
         )
         {
             // first split the path wrt seperator
-            string[] folder_ids = folder_path.Split(separator[0]);
+            string[] folder_names = folder_path.Split(separator[0]);
 
             // loop each item in the path (if it does not exist - create it)
             string temp_path = "";
@@ -192,16 +192,16 @@ namespace Cloud_Drive_Migrator
             // Same prefix walk as the Google Drive version. The new folder is created under the ID
             // of the previous prefix, and the result is recorded in the same shared map, so one
             // map serves whichever destination service is in use.
-            foreach (string folder_id in folder_ids)
+            foreach (string folder_name in folder_names)
             {
                 // join the current id in the path
                 if (temp_path == "")
                 {
-                    temp_path = folder_id;
+                    temp_path = folder_name;
                 }
                 else
                 {
-                    temp_path = temp_path + separator + folder_id;
+                    temp_path = temp_path + separator + folder_name;
                 }
 
                 // now check in the dictionary if this exists
@@ -212,10 +212,10 @@ namespace Cloud_Drive_Migrator
                 catch (Exception)
                 {
                     // create and get the new folder for this path
-                    deepest_folder_id = onedrive.create_folder(dest_drive_id, drive_user, deepest_folder_id, folder_id);
+                    deepest_folder_id = onedrive.create_folder(dest_drive_id, drive_user, deepest_folder_id, folder_name);
 
                     // add the new path to the map
-                    global_var_func.destination_folder_path_id_map[temp_path] = (string)deepest_folder_id;
+                    global_var_func.destination_folder_path_id_map[temp_path] = deepest_folder_id;
                 }
             }
         }
@@ -232,7 +232,7 @@ namespace Cloud_Drive_Migrator
         )
         {
             // first split the path wrt seperator
-            string[] folder_ids = folder_path.Split(separator[0]);
+            string[] folder_names = folder_path.Split(separator[0]);
 
             // loop each item in the path (if it does not exist - create it)
             string temp_path = "";
@@ -243,16 +243,16 @@ namespace Cloud_Drive_Migrator
             // path (temp_path) rather than from a parent ID plus a name. The value stored in the
             // map and returned is whatever dropbox.create_folder gives back, and callers pass it
             // to dropbox.upload_file as the folder path.
-            foreach (string folder_id in folder_ids)
+            foreach (string folder_name in folder_names)
             {
                 // join the current id in the path
                 if (temp_path == "")
                 {
-                    temp_path = folder_id;
+                    temp_path = folder_name;
                 }
                 else
                 {
-                    temp_path = temp_path + separator + folder_id;
+                    temp_path = temp_path + separator + folder_name;
                 }
 
                 // now check in the dictionary if this exists
@@ -266,7 +266,7 @@ namespace Cloud_Drive_Migrator
                     deepest_folder_id = dropbox.create_folder(dest_client, temp_path);
 
                     // add the new path in the temp map
-                    global_var_func.destination_folder_path_id_map[temp_path] = (string)deepest_folder_id;
+                    global_var_func.destination_folder_path_id_map[temp_path] = deepest_folder_id;
                 }
             }
 
@@ -395,7 +395,7 @@ namespace Cloud_Drive_Migrator
             string file_name = treenode.Text;
 
             // Migrate Drive Files
-            if (treenode.ImageIndex == 1)
+            if (treenode.ImageIndex == global_var_func.file_image_index)
             {
                 // check if this file is to be included
                 if (treenode.Checked == true)
@@ -433,10 +433,9 @@ namespace Cloud_Drive_Migrator
                             google_drive.download_file(src_service, file_id, file_path, mime_type, is_doc_converted);
 
                             // create folder path at the destination
-                            string file_parent_path = parent_path;
                             // The destination path is built only after a successful download, so a
                             // file that fails to download leaves no new empty folders behind.
-                            string dest_folder_id = create_dest_gdrive_folder_path(dest_service, file_parent_path, separator);
+                            string dest_folder_id = create_dest_gdrive_folder_path(dest_service, parent_path, separator);
 
                             // upload the file to the created folder path
                             google_drive.upload_file(dest_service, file_path, file_name, dest_folder_id, mime_type);
@@ -532,7 +531,7 @@ namespace Cloud_Drive_Migrator
             string file_name = treenode.Text;
 
             // Migrate Drive Files
-            if (treenode.ImageIndex == 1)
+            if (treenode.ImageIndex == global_var_func.file_image_index)
             {
                 // check if this file is to be included
                 if (treenode.Checked == true)
@@ -653,7 +652,7 @@ namespace Cloud_Drive_Migrator
             string file_name = treenode.Text;
 
             // Migrate Drive Files
-            if (treenode.ImageIndex == 1)
+            if (treenode.ImageIndex == global_var_func.file_image_index)
             {
                 // check if this file is to be included
                 if (treenode.Checked == true)
@@ -688,14 +687,11 @@ namespace Cloud_Drive_Migrator
 
                             // create folder path at the destination
                             string drive_user = "me/";
-                            // The variable holds a path, not an ID; it is passed as the folder
-                            // path to create.
-                            string dest_folder_id = parent_path;
 
                             // The OneDrive folder step only makes sure the folders exist. Its IDs
                             // are not used for the upload, which addresses the file by path from
                             // the drive root instead.
-                            create_dest_onedrive_folder_path(dest_drive_id, drive_user, dest_folder_id, separator);
+                            create_dest_onedrive_folder_path(dest_drive_id, drive_user, parent_path, separator);
 
                             // create upload path for the file
                             string dest_file_path = "root:/" + parent_path + "/" + file_name + ":/";
@@ -784,7 +780,7 @@ namespace Cloud_Drive_Migrator
             string file_name = treenode.Text;
 
             // Migrate Drive Files
-            if (treenode.ImageIndex == 1)
+            if (treenode.ImageIndex == global_var_func.file_image_index)
             {
                 // condition because for some reason not all folders have a .ext in their name
                 if (Path.GetExtension(file_name) == "")
@@ -814,8 +810,7 @@ namespace Cloud_Drive_Migrator
                             dropbox.download_file(src_client, file_id, file_path);
 
                             // create folder path at the destination
-                            string file_parent_path = parent_path;
-                            string dest_folder_id = create_dest_gdrive_folder_path(dest_service, file_parent_path, separator);
+                            string dest_folder_id = create_dest_gdrive_folder_path(dest_service, parent_path, separator);
 
                             // upload the file to the created folder path
                             string mime_type = get_mime_type(file_name);
@@ -899,7 +894,7 @@ namespace Cloud_Drive_Migrator
             string file_name = treenode.Text;
 
             // Migrate Drive Files
-            if (treenode.ImageIndex == 1)
+            if (treenode.ImageIndex == global_var_func.file_image_index)
             {
                 // condition because for some reason not all folders have a .ext in their name
                 if (Path.GetExtension(file_name) == "")
@@ -1010,7 +1005,7 @@ namespace Cloud_Drive_Migrator
             string file_name = treenode.Text;
 
             // Migrate Drive Files
-            if (treenode.ImageIndex == 1)
+            if (treenode.ImageIndex == global_var_func.file_image_index)
             {
                 // condition because for some reason not all folders have a .ext in their name
                 if (Path.GetExtension(file_name) == "")
@@ -1039,9 +1034,8 @@ namespace Cloud_Drive_Migrator
 
                             // create folder path at the destination
                             string drive_user = "me/";
-                            string dest_folder_id = parent_path;
 
-                            create_dest_onedrive_folder_path(dest_drive_id, drive_user, dest_folder_id, separator);
+                            create_dest_onedrive_folder_path(dest_drive_id, drive_user, parent_path, separator);
 
                             // create upload path for the file
                             string dest_file_path = "root:/" + parent_path + "/" + file_name + ":/";
@@ -1131,7 +1125,7 @@ namespace Cloud_Drive_Migrator
             string file_name = treenode.Text;
 
             // Migrate Drive Files
-            if (treenode.ImageIndex == 1)
+            if (treenode.ImageIndex == global_var_func.file_image_index)
             {
                 // check if this file is to be included
                 if (treenode.Checked == true)
@@ -1159,8 +1153,7 @@ namespace Cloud_Drive_Migrator
                             onedrive.download_file(download_url, file_path);
 
                             // create folder path at the destination
-                            string file_parent_path = parent_path;
-                            string dest_folder_id = create_dest_gdrive_folder_path(dest_service, file_parent_path, separator);
+                            string dest_folder_id = create_dest_gdrive_folder_path(dest_service, parent_path, separator);
 
                             // upload the file to the created folder path
                             google_drive.upload_file(dest_service, file_path, file_name, dest_folder_id, mime_type);
@@ -1244,7 +1237,7 @@ namespace Cloud_Drive_Migrator
             string file_name = treenode.Text;
 
             // Migrate Drive Files
-            if (treenode.ImageIndex == 1)
+            if (treenode.ImageIndex == global_var_func.file_image_index)
             {
                 // check if this file is to be included
                 if (treenode.Checked == true)
@@ -1359,7 +1352,7 @@ namespace Cloud_Drive_Migrator
             string file_name = treenode.Text;
 
             // Migrate Drive Files
-            if (treenode.ImageIndex == 1)
+            if (treenode.ImageIndex == global_var_func.file_image_index)
             {
                 // check if this file is to be included
                 if (treenode.Checked == true)
@@ -1385,9 +1378,8 @@ namespace Cloud_Drive_Migrator
 
                             // create folder path at the destination
                             string drive_user = "me/";
-                            string dest_folder_id = parent_path;
 
-                            create_dest_onedrive_folder_path(dest_drive_id, drive_user, dest_folder_id, separator);
+                            create_dest_onedrive_folder_path(dest_drive_id, drive_user, parent_path, separator);
 
                             // create upload path for the file
                             string dest_file_path = "root:/" + parent_path + "/" + file_name + ":/";
