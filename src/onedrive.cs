@@ -306,10 +306,10 @@ namespace Cloud_Drive_Migrator
             Tuple<string, bool, List<string>, Dictionary<string, DriveService>, string, DateTime, Dictionary<string, string>, Tuple<string, string>> cur_src_drive_id_connection_map_value = global_var_func.source_drive_id_connection_map[src_drive_id];
 
             string type = cur_src_drive_id_connection_map_value.Item1;
-            bool individual_or_shared = cur_src_drive_id_connection_map_value.Item2;
+            bool admin_option = cur_src_drive_id_connection_map_value.Item2;
             List<string> drive_user_list = cur_src_drive_id_connection_map_value.Item3;
             Dictionary<string, DriveService> drive_user_service_map = cur_src_drive_id_connection_map_value.Item4;
-            Dictionary<string, string> drive_user_id_email_map = cur_src_drive_id_connection_map_value.Item7;
+            Dictionary<string, string> dropbox_user_member_id_map = cur_src_drive_id_connection_map_value.Item7;
             Tuple<string, string> onedrive_token_rest = cur_src_drive_id_connection_map_value.Rest;
             string old_refresh_token = onedrive_token_rest.Item1;
             string cred_path = onedrive_token_rest.Item2;
@@ -326,7 +326,7 @@ namespace Cloud_Drive_Migrator
             Tuple<string, string> new_onedrive_token_rest = new Tuple<string, string>(new_refresh_token, cred_path);
             // Tuples are immutable, so a new value is built with Item5, Item6 and Rest replaced,
             // and it overwrites the map entry.
-            Tuple<string, bool, List<string>, Dictionary<string, DriveService>, string, DateTime, Dictionary<string, string>, Tuple<string, string>> new_src_drive_id_connection_map_value = new Tuple<string, bool, List<string>, Dictionary<string, DriveService>, string, DateTime, Dictionary<string, string>, Tuple<string, string>>(type, individual_or_shared, drive_user_list, drive_user_service_map, new_access_token, new_expiration_timestamp, drive_user_id_email_map, new_onedrive_token_rest);
+            Tuple<string, bool, List<string>, Dictionary<string, DriveService>, string, DateTime, Dictionary<string, string>, Tuple<string, string>> new_src_drive_id_connection_map_value = new Tuple<string, bool, List<string>, Dictionary<string, DriveService>, string, DateTime, Dictionary<string, string>, Tuple<string, string>>(type, admin_option, drive_user_list, drive_user_service_map, new_access_token, new_expiration_timestamp, dropbox_user_member_id_map, new_onedrive_token_rest);
 
             global_var_func.source_drive_id_connection_map[src_drive_id] = new_src_drive_id_connection_map_value;
         }
@@ -345,11 +345,11 @@ namespace Cloud_Drive_Migrator
             string old_refresh_token = onedrive_token_rest.Item1;
             string cred_path = onedrive_token_rest.Item2;
 
-            var src_access_and_refresh_tokens = onedrive.fetch_access_token_using_refresh_token(old_refresh_token, global_var_func.onedrive_client_id, global_var_func.onedrive_redirect_uri, global_var_func.onedrive_client_secret, cred_path);
+            var dest_access_and_refresh_tokens = onedrive.fetch_access_token_using_refresh_token(old_refresh_token, global_var_func.onedrive_client_id, global_var_func.onedrive_redirect_uri, global_var_func.onedrive_client_secret, cred_path);
 
-            string new_access_token = src_access_and_refresh_tokens.Item1;
-            DateTime new_expiration_timestamp = src_access_and_refresh_tokens.Item2;
-            string new_refresh_token = src_access_and_refresh_tokens.Item3;
+            string new_access_token = dest_access_and_refresh_tokens.Item1;
+            DateTime new_expiration_timestamp = dest_access_and_refresh_tokens.Item2;
+            string new_refresh_token = dest_access_and_refresh_tokens.Item3;
 
             global_var_func.cur_dest_access_token = new_access_token;
             global_var_func.cur_dest_access_token_expiration_timestamp = new_expiration_timestamp;
@@ -370,7 +370,7 @@ namespace Cloud_Drive_Migrator
         {
             // Checked on every recursive call, because a deep tree can take longer than the
             // token's lifetime.
-            if ((global_var_func.cur_src_access_token_expiration_timestamp - DateTime.Now).TotalSeconds < (5 * 60))
+            if ((global_var_func.cur_src_access_token_expiration_timestamp - DateTime.Now).TotalSeconds < global_var_func.onedrive_max_token_time)
             {
                 refresh_source_token_before_expiry(src_drive_id);
             }
@@ -424,18 +424,16 @@ namespace Cloud_Drive_Migrator
 
                     if (itemType == "Folder")
                     {
-                        // Image indexes refer to the tree view's image list: 0 is a folder, 1 is a
-                        // file.
-                        newNode.ImageIndex = newNode.SelectedImageIndex = 0;
+                        newNode.ImageIndex = newNode.SelectedImageIndex = global_var_func.folder_image_index;
                     }
                     else
                     {
-                        newNode.ImageIndex = newNode.SelectedImageIndex = 1;
+                        newNode.ImageIndex = newNode.SelectedImageIndex = global_var_func.file_image_index;
                     }
 
                     // This method runs off the UI thread, so the node is added through Invoke on the
                     // tree view's thread.
-                    mainForm.sourceDrivesTreeView.Invoke(frmMain.treeviewDelegate, new object[] { newNode, parent_node });
+                    mainForm.sourceDrivesTreeView.Invoke(frmMain.treeviewDelegate, newNode, parent_node);
 
                     if (itemType == "Folder")
                     {
@@ -453,7 +451,7 @@ namespace Cloud_Drive_Migrator
         /// </summary>
         public static Tuple<string, DateTime, string> get_file_metadata(string src_drive_id, string drive_user, string item_id)
         {
-            if ((global_var_func.cur_src_access_token_expiration_timestamp - DateTime.Now).TotalSeconds < (5 * 60))
+            if ((global_var_func.cur_src_access_token_expiration_timestamp - DateTime.Now).TotalSeconds < global_var_func.onedrive_max_token_time)
             {
                 refresh_source_token_before_expiry(src_drive_id);
             }
@@ -495,7 +493,7 @@ namespace Cloud_Drive_Migrator
         /// </summary>
         public static string create_folder(string dest_drive_id, string drive_user, string parent_item_id, string folder_name)
         {
-            if ((global_var_func.cur_dest_access_token_expiration_timestamp - DateTime.Now).TotalSeconds < (5 * 60))
+            if ((global_var_func.cur_dest_access_token_expiration_timestamp - DateTime.Now).TotalSeconds < global_var_func.onedrive_max_token_time)
             {
                 refresh_destination_token_before_expiry(dest_drive_id);
             }
@@ -562,7 +560,7 @@ namespace Cloud_Drive_Migrator
         /// </summary>
         public static void upload_file(string dest_drive_id, string drive_user, string to_file_path, string from_file_path)
         {
-            if ((global_var_func.cur_dest_access_token_expiration_timestamp - DateTime.Now).TotalSeconds < (5 * 60))
+            if ((global_var_func.cur_dest_access_token_expiration_timestamp - DateTime.Now).TotalSeconds < global_var_func.onedrive_max_token_time)
             {
                 refresh_destination_token_before_expiry(dest_drive_id);
             }
@@ -588,12 +586,10 @@ namespace Cloud_Drive_Migrator
 
             var res_obj = JsonConvert.DeserializeObject<onedrive_api_response.CreateUploadSessionResponse>(resp_json);
 
-            string uploadUrl;
-            uploadUrl = res_obj.uploadUrl;
+            string uploadUrl = res_obj.uploadUrl;
 
-            // 52428800 bytes is 50 MiB (50 × 1024 × 1024), the size of every chunk except the
-            // last.
-            int maxSizeInBytes = 52428800;
+            // Every chunk except the last is onedrive_upload_chunk_size bytes.
+            int maxSizeInBytes = global_var_func.onedrive_upload_chunk_size;
 
             // The file is read from disk one chunk at a time, as each chunk is sent.
             using (var stream = System.IO.File.OpenRead(from_file_path))
@@ -602,7 +598,7 @@ namespace Cloud_Drive_Migrator
 
                 // For example, a 125829120-byte file gives ceil(2.4) = 3 chunks. A zero-byte file
                 // gives 0, so no chunk is sent.
-                double numberOfChunks = Math.Ceiling((double)stream.Length / (double)maxSizeInBytes);
+                double numberOfChunks = Math.Ceiling((double)stream.Length / maxSizeInBytes);
                 byte[] chunkedFile;
 
                 for (int offset = 0; offset < numberOfChunks; offset++)
