@@ -31,7 +31,7 @@ namespace Cloud_Drive_Migrator
         public static DriveService get_drive_service(string driveId, string credPath, string clientSecretPath)
         {
             var assembly = Assembly.GetExecutingAssembly();
-            string[] Scopes = {
+            string[] scopes = {
                               DriveService.Scope.Drive ,
                               DriveService.Scope.DriveAppdata,
                               DriveService.Scope.DriveFile ,
@@ -42,7 +42,7 @@ namespace Cloud_Drive_Migrator
             // not match, the stream is null and Load fails.
             using (var stream = assembly.GetManifestResourceStream(clientSecretPath))
             {
-                credential = GoogleWebAuthorizationBroker.AuthorizeAsync(GoogleClientSecrets.Load(stream).Secrets, Scopes, driveId, CancellationToken.None, new FileDataStore(credPath, true)).Result;
+                credential = GoogleWebAuthorizationBroker.AuthorizeAsync(GoogleClientSecrets.Load(stream).Secrets, scopes, driveId, CancellationToken.None, new FileDataStore(credPath, true)).Result;
             }
             var applicationName = String.Format("{0} {1}", global_var_func.company_name, global_var_func.product_name);
             return new DriveService(new BaseClientService.Initializer()
@@ -236,7 +236,7 @@ namespace Cloud_Drive_Migrator
         /// </summary>
         public static void download_file(DriveService service, string from_file_id, string to_file_path, string mime_type, bool google_doc_flag)
         {
-            var stream1 = new System.IO.FileStream(to_file_path, FileMode.Create, FileAccess.Write);
+            var file_stream = new FileStream(to_file_path, FileMode.Create, FileAccess.Write);
             IDownloadProgress download_progress;
 
             // Native Google docs have no binary content and must be exported to mime_type; other
@@ -245,15 +245,15 @@ namespace Cloud_Drive_Migrator
             {
                 // Is not a google doc
                 var request = service.Files.Get(from_file_id);
-                download_progress = request.Download(stream1);
+                download_progress = request.Download(file_stream);
             }
             else
             {
                 // Is a google doc
                 var request = service.Files.Export(from_file_id, mime_type);
-                download_progress = request.Download(stream1);
+                download_progress = request.Download(file_stream);
             }
-            stream1.Close();
+            file_stream.Close();
             if (download_progress.Status == DownloadStatus.Failed)
                 throw download_progress.Exception;
         }
@@ -261,7 +261,7 @@ namespace Cloud_Drive_Migrator
         public static void upload_file(DriveService service, string from_file_path, string to_file_title, string parent_id, string mime_type)
         {
             // https://developers.google.com/drive/v2/reference/files/insert
-            FileStream uploadStream = new System.IO.FileStream(from_file_path, FileMode.Open, FileAccess.Read);
+            FileStream uploadStream = new FileStream(from_file_path, FileMode.Open, FileAccess.Read);
             // The upload stream is disposed in the continuation so it stays open for the whole of
             // the async upload.
             var progress = service.Files.Insert(
