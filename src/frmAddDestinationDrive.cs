@@ -119,8 +119,8 @@ namespace Cloud_Drive_Migrator
             }
             else
             {
-                var refresh_cred_path_map = new Tuple<String, String>(refresh_token, cred_path);
-                global_var_func.destination_drive_id_connection_map.Add(drive_id, new Tuple<String, DriveService, String, DateTime, Tuple<String, String>>(drive_option, gdrive_service, access_token, access_token_expiration_timestamp, refresh_cred_path_map));
+                var refresh_token_cred_path = new Tuple<String, String>(refresh_token, cred_path);
+                global_var_func.destination_drive_id_connection_map.Add(drive_id, new Tuple<String, DriveService, String, DateTime, Tuple<String, String>>(drive_option, gdrive_service, access_token, access_token_expiration_timestamp, refresh_token_cred_path));
 
                 global_var_func.drive_added = true;
                 global_var_func.added_drive_id = drive_id;

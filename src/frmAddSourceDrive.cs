@@ -279,12 +279,12 @@ namespace Cloud_Drive_Migrator
                 // change which path runs here.
                 if (admin_option == false)
                 {
-                    var refresh_cred_path_map = new Tuple<String, String>(refresh_token, cred_path);
+                    var refresh_token_cred_path = new Tuple<String, String>(refresh_token, cred_path);
                     // The connection tuple always has this eight-part shape, whatever the drive
                     // type. Parts that do not apply keep the empty values set at login. For
                     // example, a Dropbox single-user connection carries an empty service map and
                     // an empty refresh token.
-                    var con_tup = new Tuple<String, Boolean, List<String>, Dictionary<String, DriveService>, String, DateTime, Dictionary<String, String>, Tuple<String, String>>(drive_option, admin_option, admin_account_users, gdrive_user_service_map, access_token, access_token_expiration_timestamp, dropbox_user_member_id_map, refresh_cred_path_map);
+                    var con_tup = new Tuple<String, Boolean, List<String>, Dictionary<String, DriveService>, String, DateTime, Dictionary<String, String>, Tuple<String, String>>(drive_option, admin_option, admin_account_users, gdrive_user_service_map, access_token, access_token_expiration_timestamp, dropbox_user_member_id_map, refresh_token_cred_path);
 
                     // Drive ids are unique in the source list. When the id is already present,
                     // nothing is added, and the dialog still closes.
@@ -308,23 +308,23 @@ namespace Cloud_Drive_Migrator
                 {
                     // Only checked rows count. An admin who checks no one stays in the dialog and
                     // sees a prompt.
-                    List<String> admin_acc_users = new List<string>();
+                    List<String> checked_users = new List<string>();
                     foreach (ListViewItem itm in this.userAccountsListView.Items)
                     {
                         if (itm.Checked == true)
                         {
-                            admin_acc_users.Add(itm.Text);
+                            checked_users.Add(itm.Text);
                         }
                     }
 
-                    if (admin_acc_users.Count == 0)
+                    if (checked_users.Count == 0)
                     {
                         String caption = global_var_func.company_name + " " + global_var_func.product_name;
                         MessageBox.Show("Select atleast one user account", caption, MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
                     else if (drive_option == "GDrive")
                     {
-                        foreach (String email in admin_acc_users)
+                        foreach (String email in checked_users)
                         {
                             // Each checked Google user gets its own service, built from the
                             // service account credentials rather than the admin's login
@@ -334,10 +334,10 @@ namespace Cloud_Drive_Migrator
                         }
                         // From here on, the stored user list is the selection, not every user
                         // returned at login.
-                        admin_account_users = admin_acc_users;
+                        admin_account_users = checked_users;
 
-                        var refresh_cred_path_map = new Tuple<String, String>(refresh_token, cred_path);
-                        var con_tup = new Tuple<String, Boolean, List<String>, Dictionary<String, DriveService>, String, DateTime, Dictionary<String, String>, Tuple<String, String>>(drive_option, admin_option, admin_account_users, gdrive_user_service_map, access_token, access_token_expiration_timestamp, dropbox_user_member_id_map, refresh_cred_path_map);
+                        var refresh_token_cred_path = new Tuple<String, String>(refresh_token, cred_path);
+                        var con_tup = new Tuple<String, Boolean, List<String>, Dictionary<String, DriveService>, String, DateTime, Dictionary<String, String>, Tuple<String, String>>(drive_option, admin_option, admin_account_users, gdrive_user_service_map, access_token, access_token_expiration_timestamp, dropbox_user_member_id_map, refresh_token_cred_path);
 
                         if (global_var_func.source_drive_id_connection_map.Keys.ToList().Contains(drive_id))
                         {
@@ -358,10 +358,10 @@ namespace Cloud_Drive_Migrator
                     {
                         // OneDrive keeps the single admin access token for all selected users.
                         // Only the user list is narrowed.
-                        admin_account_users = admin_acc_users;
+                        admin_account_users = checked_users;
 
-                        var refresh_cred_path_map = new Tuple<String, String>(refresh_token, cred_path);
-                        var con_tup = new Tuple<String, Boolean, List<String>, Dictionary<String, DriveService>, String, DateTime, Dictionary<String, String>, Tuple<String, String>>(drive_option, admin_option, admin_account_users, gdrive_user_service_map, access_token, access_token_expiration_timestamp, dropbox_user_member_id_map, refresh_cred_path_map);
+                        var refresh_token_cred_path = new Tuple<String, String>(refresh_token, cred_path);
+                        var con_tup = new Tuple<String, Boolean, List<String>, Dictionary<String, DriveService>, String, DateTime, Dictionary<String, String>, Tuple<String, String>>(drive_option, admin_option, admin_account_users, gdrive_user_service_map, access_token, access_token_expiration_timestamp, dropbox_user_member_id_map, refresh_token_cred_path);
 
                         if (global_var_func.source_drive_id_connection_map.Keys.ToList().Contains(drive_id))
                         {
@@ -387,16 +387,16 @@ namespace Cloud_Drive_Migrator
                         // the next line, because it iterates the old list.
                         foreach (String email in admin_account_users)
                         {
-                            if (admin_acc_users.Contains(email) == false)
+                            if (checked_users.Contains(email) == false)
                             {
                                 dropbox_user_member_id_map.Remove(email);
                             }
                         }
 
-                        admin_account_users = admin_acc_users;
+                        admin_account_users = checked_users;
 
-                        var refresh_cred_path_map = new Tuple<String, String>(refresh_token, cred_path);
-                        var con_tup = new Tuple<String, Boolean, List<String>, Dictionary<String, DriveService>, String, DateTime, Dictionary<String, String>, Tuple<String, String>>(drive_option, admin_option, admin_account_users, gdrive_user_service_map, access_token, access_token_expiration_timestamp, dropbox_user_member_id_map, refresh_cred_path_map);
+                        var refresh_token_cred_path = new Tuple<String, String>(refresh_token, cred_path);
+                        var con_tup = new Tuple<String, Boolean, List<String>, Dictionary<String, DriveService>, String, DateTime, Dictionary<String, String>, Tuple<String, String>>(drive_option, admin_option, admin_account_users, gdrive_user_service_map, access_token, access_token_expiration_timestamp, dropbox_user_member_id_map, refresh_token_cred_path);
 
                         if (global_var_func.source_drive_id_connection_map.Keys.ToList().Contains(drive_id))
                         {
