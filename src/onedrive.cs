@@ -272,7 +272,7 @@ namespace Cloud_Drive_Migrator
                     drive_user_list.Add(user.mail);
                 }
 
-                request_url = get_next_page_url(resp_json);
+                request_url = res_obj.odataNextLink;
             } while (request_url != null);
 
             return drive_user_list;
@@ -283,17 +283,6 @@ namespace Cloud_Drive_Migrator
         #endregion
 
         #region Helper methods
-
-        /// <summary>
-        /// The address of a listing's next page, or null on the last page. The key starts with "@"
-        /// and contains dots, so it is read from a dictionary.
-        /// </summary>
-        private static string get_next_page_url(string resp_json)
-        {
-            object next_link;
-            JsonConvert.DeserializeObject<Dictionary<string, Object>>(resp_json).TryGetValue("@odata.nextLink", out next_link);
-            return (string)next_link;
-        }
 
         /// <summary>
         /// Renews the source tokens and writes them both to the globals and to the source map
@@ -441,7 +430,7 @@ namespace Cloud_Drive_Migrator
                     }
                 }
 
-                request_url = get_next_page_url(resp_json);
+                request_url = res_obj.odataNextLink;
             } while (request_url != null);
         }
 

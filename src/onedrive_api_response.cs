@@ -1,4 +1,5 @@
 using System;
+using Newtonsoft.Json;
 
 namespace Cloud_Drive_Migrator
 {
@@ -16,6 +17,8 @@ namespace Cloud_Drive_Migrator
         public class UsersResponse
         {
             public URES_DriveUser[] value { get; set; }
+            [JsonProperty("@odata.nextLink")]
+            public string odataNextLink { get; set; }
         }
 
         public class URES_DriveUser
@@ -43,6 +46,8 @@ namespace Cloud_Drive_Migrator
         public class DriveItemChildrenResponse
         {
             public DICRES_DriveItemChildren[] value { get; set; }
+            [JsonProperty("@odata.nextLink")]
+            public string odataNextLink { get; set; }
         }
 
         /// <summary>
